@@ -118,7 +118,7 @@ public class GameManager : MonoBehaviour
 		GameObject.Find("GameManager").GetComponent<GameManager>().car = newCar;
 		
 		newCar.transform.Find("rider").Find("head").GetComponent<Head>().gm = GameObject.Find("GameManager").GetComponent<GameManager>();
-		GameObject.Find("TerrainMy").GetComponent<Terrain2DGeneratorMy>().Target = newCar.transform.Find("case").transform;
+		GameObject.Find("TerrainMy").GetComponent<Terrain2D>().bisted = newCar.transform.Find("case").gameObject;
 	}
 	
 	/// <summary>
@@ -364,6 +364,8 @@ public class GameManager : MonoBehaviour
 				distance = tmp_distance;
 				dist.text = Mathf.Floor(distance)+"m/"+nextLvl+"m";
 			}
+			if (distance >= groupItemsCreated * distForItems)
+				createItemsGroup();
 			
 			distanceWatcher();
 			
