@@ -97,9 +97,12 @@ public static class Assets
 		item.With<Animation>();
 		item.With<CircleCollider2D>(c => c.isTrigger = true);
 		item.With<Item>(i => i.typeOfItem = type);
-		GameObject lbl = Obj("lbl", item);
-		lbl.With<MeshRenderer>(r => r.material = new Material());
-		lbl.With<TextMesh>();
+		if (type == global::Item.TYPE.COIN)
+		{
+			GameObject lbl = Obj("lbl", item);
+			lbl.With<MeshRenderer>(r => r.material = new Material());
+			lbl.With<TextMesh>();
+		}
 		return item;
 	}
 

@@ -83,6 +83,10 @@ public static class Program
 		{
 			return "bad command: " + line;
 		}
+		catch (Exception e)
+		{
+			return "Error: " + e;
+		}
 	}
 
 	static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);

@@ -46,7 +46,8 @@ public class AppSoundManager : MonoBehaviour
     public void PlaySfx(Sfx.Type type)
     {
         sfx.mute = MuteSfx;
-        sfx.PlayOneShot(Resources.Load<AudioClip>(Sfx.sfxFiles[(int)type]));
+        sfx.clip = Resources.Load<AudioClip>(Sfx.sfxFiles[(int)type]);
+        sfx.Play();
     }
 
     public void PlaySfxCar(Sfx.Type type)

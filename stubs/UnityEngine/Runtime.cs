@@ -160,7 +160,6 @@ namespace UnityEngine
 		public bool loop, mute, isPlaying;
 		public void Play() => isPlaying = clip != null;
 		public void Stop() => isPlaying = false;
-		public void PlayOneShot(AudioClip clip) { }
 	}
 
 	/// <summary>A clip plays for its length in game time (length, 0.5 s unless the host sets another).</summary>

@@ -1,0 +1,49 @@
+// Test helper: each test starts the player afresh on a new save and drives it with the typed commands.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+	/// <summary>A new save and a new start of the player, on its first scene (or the one named).</summary>
+	public static void Fresh(string scene = null)
+	{
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "hill-tests.prefs"));
+		PlayerPrefs.DeleteAll();
+		typeof(GameData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		GameSettings.GOD_MODE = false;
+		Time.timeScale = 1;
+		Engine.Errors.Clear();
+		Program.Start();
+		if (scene != null) Run("load " + scene);
+	}
+
+	/// <summary>Runs the commands; returns the last answer and fails on a refused command or a script error.</summary>
+	public static string Run(params string[] lines)
+	{
+		string last = "";
+		foreach (string line in lines)
+		{
+			last = Program.Run(line);
+			Assert.DoesNotMatch("^(no object|no method|nothing to click|unknown command|bad command|Error:)", last);
+		}
+		Assert.Empty(Engine.Errors);
+		return last;
+	}
+
+	public static string Show() => Program.Show();
+	public static GameObject Obj(string path) => Program.Find(path);
+	public static T Get<T>(string path) => Obj(path).GetComponent<T>();
+	public static string Text(string path) => Get<UILabel>(path).text;
+
+	/// <summary>Drives the object forward dx units, 3 a frame, as the physics would carry it.</summary>
+	public static void Drive(string path, int dx)
+	{
+		for (int i = 0; i < dx / 3; i++) Run("move " + path + " 3 0", "frames 1");
+	}
+}
