@@ -42,7 +42,11 @@ public static class Program
 		{
 			switch (a[0])
 			{
-				case "load": Load(a[1]); return "loaded " + Application.loadedLevelName;
+				case "load":
+					string scene = string.Join(" ", a.Skip(1));
+					if (!Engine.Scenes.ContainsKey(scene)) return "no scene " + scene;
+					Load(scene);
+					return "loaded " + scene;
 				case "frames": for (int i = int.Parse(a[1]); i > 0; i--) Engine.Frame(); return "";
 				case "show": return Show();
 				case "gui": GUI.Press(a[1]); return "";

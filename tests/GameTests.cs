@@ -35,6 +35,7 @@ public class GameTests
 		Play.Drive("car_01", 510);
 		Assert.Equal("510m/1000m", Play.Text("distanceInLvl"));
 		Assert.Equal("1000", Coins());
+		Assert.InRange(Play.Get<UILabel>("bonus").alpha, 0.5f, 0.99f);
 		Assert.Equal(Play.Obj("car_01/case").transform.position.x, Play.Get<Camera>("Main Camera").transform.position.x);
 
 		Play.Run("hit car_01/rider/head TerrainMy", "send GameManager gameOver", "frames 30");
@@ -45,6 +46,7 @@ public class GameTests
 		Assert.Equal(0, Play.Get<Rigidbody2D>("rear wheel").angularVelocity);
 		Play.Run("frames 380");
 		Assert.Equal("Distance: 510m", Play.Text("GameOver/distance"));
+		Assert.Equal(1, Play.Get<UILabel>("GameOver/distance").alpha);
 		Assert.Equal("+1000 coins", Play.Text("GameOver/coins"));
 		Assert.False(Play.Obj("GameOver/Exit").activeSelf);
 		Play.Run("frames 30");

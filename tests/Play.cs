@@ -30,7 +30,7 @@ public static class Play
 		foreach (string line in lines)
 		{
 			last = Program.Run(line);
-			Assert.DoesNotMatch("^(no object|no method|nothing to click|unknown command|bad command|Error:)", last);
+			Assert.DoesNotMatch("^(no object|no scene|no method|nothing to click|unknown command|bad command|Error:)", last);
 		}
 		Assert.Empty(Engine.Errors);
 		return last;
