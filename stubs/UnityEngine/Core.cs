@@ -109,7 +109,6 @@ namespace UnityEngine
 	{
 		internal bool awoken, started;
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
-		public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == this);
 		public static void print(object message) => Debug.Log(message);
 	}
 
@@ -135,7 +134,6 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 
 		public Vector3 localPosition { get => lp; set => lp = value; }
-		public Quaternion localRotation { get => lr; set => lr = value.Normalized(); }
 		public Vector3 position
 		{
 			get => par == null ? lp : par.TransformPoint(lp);
@@ -148,7 +146,6 @@ namespace UnityEngine
 		}
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 up => rotation * Vector3.up;
-		public Vector3 right => rotation * Vector3.right;
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -279,7 +276,6 @@ namespace UnityEngine
 				if (!c.owner || !c.owner.go.activeInHierarchy) routines.Remove(c);
 				else if (Time.time >= c.until - 1e-4f) Step(c);
 			}
-			Time.frameCount++;
 			if (pending != null) Load(pending);
 		}
 

@@ -17,7 +17,7 @@ namespace UnityEngine
 
 	public class PhysicsMaterial2D : Object
 	{
-		public float friction = 0.4f, bounciness;
+		public float friction = 0.4f;
 	}
 
 	public class Collider2D : Behaviour
@@ -62,7 +62,7 @@ namespace UnityEngine
 	public class Joint2D : Behaviour
 	{
 		public Rigidbody2D connectedBody;
-		public Vector2 anchor, connectedAnchor;
+		public Vector2 anchor;
 	}
 	public class HingeJoint2D : Joint2D
 	{

@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public static float deltaTime, time, timeScale = 1;
 		public static float fixedDeltaTime = 0.02f;
-		public static int frameCount;
 	}
 
 	public static class Debug
@@ -85,7 +84,6 @@ namespace UnityEngine
 	public struct Touch
 	{
 		public Vector2 position;
-		public int fingerId;
 	}
 
 	public static class Input
