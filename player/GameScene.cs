@@ -46,10 +46,12 @@ public static class GameScene
 		wall.With<BoxCollider2D>();
 
 		GameObject terrain = Obj("TerrainMy");
-		Obj("BodyMesh", terrain).With<MeshFilter>();
-		terrain.transform.Find("BodyMesh").gameObject.With<MeshRenderer>();
-		Obj("TopMesh", terrain).With<MeshFilter>();
-		terrain.transform.Find("TopMesh").gameObject.With<MeshRenderer>();
+		foreach (string name in new[] { "BodyMesh", "TopMesh" })
+		{
+			GameObject mesh = Obj(name, terrain);
+			mesh.With<MeshFilter>();
+			mesh.With<MeshRenderer>();
+		}
 		Obj("BodyCollider", terrain);
 		terrain.With<Terrain2D>(t =>
 		{

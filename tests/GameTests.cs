@@ -235,8 +235,8 @@ public class GameTests
 		Play.Fresh();
 		GameData.Get().music = false;
 		GameData.Get().save();
-		typeof(GameData).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-		Play.Run("load main menu", "send MainMenu GoGame");
+		Play.Restart();
+		Play.Run("send MainMenu GoGame");
 		AudioSource[] sources = Play.Obj("AppSoundManager").GetComponents<AudioSource>();
 		Assert.Equal("sfx_click", sources[1].clip.name);
 		Play.Run("frames 2", "send GameManager gameOver");

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -12,8 +11,7 @@ public class MenuTests
 
 	static void Restart()
 	{
-		typeof(GameData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		Program.Start();
+		Play.Restart();
 		Play.Run("frames 1");
 	}
 

@@ -15,12 +15,18 @@ public static class Play
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "hill-tests.prefs"));
 		PlayerPrefs.DeleteAll();
-		typeof(GameData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		GameSettings.GOD_MODE = false;
 		Time.timeScale = 1;
 		Engine.Errors.Clear();
-		Program.Start();
+		Restart();
 		if (scene != null) Run("load " + scene);
+	}
+
+	/// <summary>A new start of the player on the save as it stands: the save game is read again.</summary>
+	public static void Restart()
+	{
+		typeof(GameData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Program.Start();
 	}
 
 	/// <summary>Runs the commands; returns the last answer and fails on a refused command or a script error.</summary>
