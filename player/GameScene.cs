@@ -82,9 +82,7 @@ public static class GameScene
 		GameObject gameOver = Obj("GameOver", null, false);
 		foreach (string name in new[] { "distance", "coins", "AirTime", "Flip" }) Banner(name, gameOver);
 		Obj("Exit", gameOver, false);
-		Obj("ItemPool").With<ObjectPoolMy>();
-		GameObject cheats = Obj("Cheats");
-		cheats.With<CheatsManager>(c => { c.popup = Obj("cheatsPopup", cheats, false); c.car = GameObject.Find("car_01").transform.Find("case").gameObject; });
+		ObjectPoolMy pool = Obj("ItemPool").With<ObjectPoolMy>();
 
 		Obj("GameManager").With<GameManager>(g =>
 		{
@@ -93,6 +91,7 @@ public static class GameScene
 			g.forRPM = rpm;
 			g.pausePopup = pausePopup;
 			g.pauseBtn = pauseBtn;
+			g.itemPool = pool;
 		});
 	}
 
@@ -126,5 +125,7 @@ public static class GameScene
 		part.With<HingeJoint2D>();
 		part.With<ItemCar>();
 		Obj("wall").layer = LayerMask.NameToLayer("Wall");
+		GameObject cheats = Obj("Cheats");
+		cheats.With<CheatsManager>(c => { c.popup = Obj("cheatsPopup", cheats, false); c.car = GameObject.Find("car_01").transform.Find("case").gameObject; });
 	}
 }

@@ -54,7 +54,8 @@ public class AppSoundManager : MonoBehaviour
     {
         if (car == null)
         {
-            car = gameObject.AddComponent<AudioSource>();
+            // The engine loop belongs to the run: its object is in the current scene and goes with it.
+            car = new GameObject("EngineSound").AddComponent<AudioSource>();
         }
         car.clip = Resources.Load<AudioClip>(Sfx.sfxFiles[(int)type]);
         car.loop = true;

@@ -73,6 +73,7 @@ public class GameManager : MonoBehaviour
 	
 	public GameObject pausePopup;
 	public GameObject pauseBtn;
+	public ObjectPoolMy itemPool;
 
 	private bool starting = false;
 
@@ -339,9 +340,9 @@ public class GameManager : MonoBehaviour
 			changeSpeedometrsValue();
 			
 			// Fuel drops by 2 for each second a pedal is held, so a full 52 lasts 26 seconds of
-			// pedal time. time keeps growing while idle, so the first press after a pause of 1 s
-			// or more costs 2 at once.
-			time += Time.deltaTime;
+			// pedal time. time grows only while a pedal is held.
+			if (GameObject.Find("Input").GetComponent<InputManager>().backPress || GameObject.Find("Input").GetComponent<InputManager>().gasPress)
+				time += Time.deltaTime;
 			if (time >= 1.0f && (GameObject.Find("Input").GetComponent<InputManager>().backPress || GameObject.Find("Input").GetComponent<InputManager>().gasPress))
 			{
 				time = 0.0f;
@@ -549,16 +550,20 @@ public class GameManager : MonoBehaviour
 			GameObject coin;
 			if (type == Item.TYPE.COIN)
 			{
-				coin = (GameObject) Instantiate(Resources.Load("coin"), new Vector3(hitOne.x, hitOne.y, 0), new Quaternion());
+				coin = itemPool.GetItemCoin();
+				if (coin == null) continue;
 				coin.transform.Find("lbl").GetComponent<TextMesh>().text = value.ToString();
 			}
 			else 
 			{
-				coin = (GameObject) Instantiate(Resources.Load("gas"), new Vector3(hitOne.x, hitOne.y, 0), new Quaternion());
+				coin = itemPool.GetItemGas();
+				if (coin == null) continue;
 			}
+			coin.transform.position = new Vector3(hitOne.x, hitOne.y, 0);
 			Item real = coin.GetComponent<Item>();
 			real.value = value;
 			real.gm = this;
+			real.ResetItem();
 		}
 	}
 	
@@ -697,8 +702,7 @@ public class GameManager : MonoBehaviour
 	
 	private IEnumerator showGameOverInfo()
 	{
-		// Uses scaled time. Exit appears 8.5 scaled seconds after the crash, which is 5 real
-		// seconds at timeScale 1.7.
+		// Uses scaled time. Exit appears 8.5 scaled seconds after the crash.
 		yield return new WaitForSeconds(3);
 		gameOverObj.SetActive(true);
 		
@@ -732,15 +736,14 @@ public class GameManager : MonoBehaviour
         {
             this.pauseBtn.SetActive(true);
         }
-        // Resume, restart and exit all set 1.7, not 1.
-        Time.timeScale = 1.7f;
+        Time.timeScale = 1f;
         Debug.Log("resume game");
     }
 
     public void RestartGame()
     {
         AppSoundManager.Get().PlaySfx(Sfx.Type.sfx_click);
-        Time.timeScale = 1.7f;
+        Time.timeScale = 1f;
         GoTo.LoadGame();
         Debug.Log("restart game");
     }
@@ -748,7 +751,7 @@ public class GameManager : MonoBehaviour
     public void ExitGame()
     {
         AppSoundManager.Get().PlaySfx(Sfx.Type.sfx_click);
-        Time.timeScale = 1.7f;
+        Time.timeScale = 1f;
         GoTo.LoadMainMenu();
         Debug.Log("exit game");
     }
@@ -773,9 +776,9 @@ public class GameManager : MonoBehaviour
 
     public void UpdateCoinsValue(int count)
     {
-        // Adds to the saved total only. The per-run coins count shown on the game-over screen is
-        // not changed.
+        // Adds to the saved total and to the per-run coins count shown on the game-over screen.
         data.coins += count;
+        coins += count;
         coinsView.text = data.coins.ToString();
     }
 

@@ -319,7 +319,7 @@ public class Terrain2D : MonoBehaviour
 		{
 			// Items are removed once they are more than ropeWith units behind the wall.
 			if(item.transform.position.x+ropeWith < wall.transform.position.x){
-				Destroy(item);
+				item.SetActive(false);
 			}
 		}
 	}
@@ -530,6 +530,11 @@ public class Terrain2D : MonoBehaviour
 		{
 			// This mirrors the forward path, taking the last chunk back lenght units to become the
 			// first.
+			if(createRopes){
+				BodyMeshGameObj[BodyMeshGameObj.Length-1].SetActive(true);
+				BodyCollGameObj[BodyCollGameObj.Length-1].SetActive(true);
+				TopMeshGameObj[TopMeshGameObj.Length-1].SetActive(true);
+			}
 			GameObject last=BodyMeshGameObj[BodyMeshGameObj.Length-1];
 			GameObject lastb=BodyCollGameObj[BodyCollGameObj.Length-1];
 			GameObject lastt=TopMeshGameObj[BodyCollGameObj.Length-1];

@@ -28,7 +28,7 @@ public class GameTests
 		AudioSource music = Play.Get<AudioSource>("AppSoundManager");
 		Assert.True(music.isPlaying && music.loop && music.clip.name == "Hustle");
 		Land();
-		Play.Run("send Input btnGasPress", "frames 50");
+		Play.Run("send Input btnGasPress", "frames 51");
 		Assert.True(Play.Get<Rigidbody2D>("rear wheel").angularVelocity < 0);
 		Assert.True(AppSoundManager.car.pitch > AppSoundManager.startPitch);
 		Assert.Equal(50f / 52f, Play.Get<UISlider>("gas counter").value, 3);
@@ -37,8 +37,9 @@ public class GameTests
 		Assert.Equal("1000", Coins());
 		Assert.InRange(Play.Get<UILabel>("bonus").alpha, 0.5f, 0.99f);
 		Assert.Equal(Play.Obj("car_01/case").transform.position.x, Play.Get<Camera>("Main Camera").transform.position.x);
+		int coin = Play.Get<Item>("coin(Clone)").value;
 
-		Play.Run("hit car_01/rider/head TerrainMy", "send GameManager gameOver", "frames 30");
+		Play.Run("trigger \"coin(Clone)\" case", "hit car_01/rider/head TerrainMy", "send GameManager gameOver", "frames 30");
 		Assert.True(GameManager.isGameOver);
 		Assert.Equal(510, GameData.Get().GetDistanceForLvl(1));
 		Assert.Equal(1, PlayerPrefs.GetInt("nextad"));
@@ -47,7 +48,7 @@ public class GameTests
 		Play.Run("frames 380");
 		Assert.Equal("Distance: 510m", Play.Text("GameOver/distance"));
 		Assert.Equal(1, Play.Get<UILabel>("GameOver/distance").alpha);
-		Assert.Equal("+1000 coins", Play.Text("GameOver/coins"));
+		Assert.Equal("+" + (1000 + coin) + " coins", Play.Text("GameOver/coins"));
 		Assert.False(Play.Obj("GameOver/Exit").activeSelf);
 		Play.Run("frames 30");
 		Assert.True(Play.Obj("GameOver/Exit").activeSelf);
@@ -85,7 +86,9 @@ public class GameTests
 	{
 		StartRun();
 		Land();
-		Play.Run("frames 60", "send Input btnGasPress", "frames 1");
+		Play.Run("frames 60", "send Input btnGasPress", "frames 1", "send Input btnGasNotPress", "frames 60");
+		Assert.Equal(1, Play.Get<UISlider>("gas counter").value);
+		Play.Run("send Input btnGasPress", "frames 55");
 		Assert.Equal(50f / 52f, Play.Get<UISlider>("gas counter").value, 3);
 		Play.Run("send Input btnGasNotPress", "frames 200");
 		Assert.Equal(50f / 52f, Play.Get<UISlider>("gas counter").value, 3);
@@ -124,9 +127,14 @@ public class GameTests
 		Assert.NotNull(Play.Obj("pausePopup"));
 		Assert.Null(Play.Obj("btnPause"));
 		Play.Run("send GameManager OnApplicationPause false");
-		Assert.Equal(1.7f, Time.timeScale);
+		Assert.Equal(1, Time.timeScale);
 		Assert.Null(Play.Obj("pausePopup"));
 		Assert.NotNull(Play.Obj("btnPause"));
+		Play.Run("send Input btnGasPress", "frames 60");
+		Assert.Equal(50f / 52f, Play.Get<UISlider>("gas counter").value, 3);
+		Play.Run("send GameManager PauseGame", "send GameManager ExitGame", "frames 2");
+		Assert.Equal("main menu", Application.loadedLevelName);
+		Assert.False(AppSoundManager.car);
 	}
 
 	[Fact]
@@ -159,6 +167,8 @@ public class GameTests
 		Assert.NotNull(Play.Obj("RopeNew(Clone)"));
 		Assert.Equal(6 + 6, Play.Obj("RopeNew(Clone)").transform.childCount);
 		Assert.False(Physics2D.Raycast(new Vector2(1050, 1000), new Vector2(0, -1), Mathf.Infinity));
+		Play.Drive("car_01", -300);
+		Assert.True(Physics2D.Raycast(new Vector2(550, 1000), new Vector2(0, -1), Mathf.Infinity));
 	}
 
 	[Fact]
@@ -184,34 +194,21 @@ public class GameTests
 		Assert.Single(GameObject.FindGameObjectsWithTag("Item"), i => i.GetComponent<Item>().typeOfItem == Item.TYPE.GAS);
 		Play.Run("trigger \"gas(Clone)\" case", "frames 1");
 		Assert.Equal(1, Play.Get<UISlider>("gas counter").value);
+		Assert.True(coins[0].activeSelf && coins[0].transform.position.x > 500);
 	}
 
 	[Fact]
-	public void ThePoolHandsOutFreeItemsUntilAllAreUsed()
+	public void ThePoolSkipsItemsWhenAllAreUsedAndHandsOutLeftBehindOnesAgain()
 	{
 		StartRun();
+		Land();
+		GameObject first = GameObject.FindGameObjectsWithTag("Item")[0];
 		ObjectPoolMy pool = Play.Get<ObjectPoolMy>("ItemPool");
-		GameObject first = pool.GetItemCoin();
-		Assert.Same(first, pool.GetItemCoin());
-		first.GetComponent<Item>().ResetItem();
-		Assert.NotSame(first, pool.GetItemCoin());
-		for (int i = 0; i < 29; i++) pool.GetItemCoin().GetComponent<Item>().ResetItem();
-		Assert.Null(pool.GetItemCoin());
-		for (int i = 0; i < 5; i++) pool.GetItemGas().GetComponent<Item>().ResetItem();
-		Assert.Null(pool.GetItemGas());
-	}
-
-	[Fact]
-	public void CheatsResetTheCarAndTurnOnGodMode()
-	{
-		StartRun();
-		Play.Run("send Cheats showPopup");
-		Assert.True(Play.Obj("Cheats/cheatsPopup").activeSelf);
-		Play.Run("turn car_01/case 90", "send Cheats resetCar");
-		Assert.Equal(0, Play.Obj("car_01/case").transform.eulerAngles.z, 2);
-		Assert.False(Play.Obj("Cheats/cheatsPopup").activeSelf);
-		Play.Run("send Cheats godMode");
-		Assert.True(GameSettings.GOD_MODE);
+		for (GameObject c; (c = pool.GetItemCoin()) != null; c.transform.position = new Vector3(2000, 0)) c.GetComponent<Item>().ResetItem();
+		Play.Drive("car_01", 420);
+		Assert.DoesNotContain(GameObject.FindGameObjectsWithTag("Item"), i => i.transform.position.x is > 550 and < 1000);
+		Play.Drive("car_01", 210);
+		Assert.True(first.activeSelf && first.transform.position.x > 850);
 	}
 
 	[Fact]

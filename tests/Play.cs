@@ -47,9 +47,9 @@ public static class Play
 	public static T Get<T>(string path) => Obj(path).GetComponent<T>();
 	public static string Text(string path) => Get<UILabel>(path).text;
 
-	/// <summary>Drives the object forward dx units, 3 a frame, as the physics would carry it.</summary>
+	/// <summary>Drives the object dx units (back when negative), 3 a frame, as the physics would carry it.</summary>
 	public static void Drive(string path, int dx)
 	{
-		for (int i = 0; i < dx / 3; i++) Run("move " + path + " 3 0", "frames 1");
+		for (int i = 0; i < Math.Abs(dx) / 3; i++) Run("move " + path + " " + Math.Sign(dx) * 3 + " 0", "frames 1");
 	}
 }

@@ -46,4 +46,18 @@ public class TestSceneTests
 		Play.Run("hit ItemCar PlayerCar");
 		Assert.False(Play.Get<HingeJoint2D>("ItemCar").enabled);
 	}
+
+	[Fact]
+	public void CheatsResetTheTestCarAndGodModeKeepsTheHead()
+	{
+		Play.Fresh("test");
+		Play.Run("send Cheats showPopup");
+		Assert.True(Play.Obj("Cheats/cheatsPopup").activeSelf);
+		Play.Run("turn car_01/case 90", "send Cheats resetCar");
+		Assert.Equal(0, Play.Obj("car_01/case").transform.eulerAngles.z, 2);
+		Assert.False(Play.Obj("Cheats/cheatsPopup").activeSelf);
+		Play.Run("send Cheats showPopup", "send Cheats godMode", "hit3d Head DriverBody");
+		Assert.False(Play.Obj("Cheats/cheatsPopup").activeSelf);
+		Assert.Equal(JointDriveMode.Position, Play.Get<ConfigurableJoint>("Head").angularYZDrive.mode);
+	}
 }

@@ -261,10 +261,9 @@ namespace UnityEngine
 				b.started = true;
 				Call(b, "Start", null);
 			}
-			float dt = Time.timeScale > 0 ? Time.fixedDeltaTime : 0;
-			Time.deltaTime = Time.fixedDeltaTime;
-			if (dt > 0) CallAll("FixedUpdate");
+			float dt = Time.fixedDeltaTime * Time.timeScale;
 			Time.deltaTime = dt;
+			if (dt > 0) CallAll("FixedUpdate");
 			Time.time += dt;
 			CallAll("Update");
 			CallAll("LateUpdate");
