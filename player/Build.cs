@@ -4,10 +4,15 @@ using UnityEngine;
 
 public static class Build
 {
+	/// <summary>A new object; under a parent it sits at the parent's origin, as a prefab's child keeps its local position.</summary>
 	public static GameObject Obj(string name, GameObject parent = null, bool active = true)
 	{
 		GameObject g = new GameObject(name);
-		if (parent != null) g.transform.SetParent(parent.transform);
+		if (parent != null)
+		{
+			g.transform.SetParent(parent.transform);
+			g.transform.localPosition = Vector3.zero;
+		}
 		if (!active) g.SetActive(false);
 		return g;
 	}

@@ -1,10 +1,12 @@
 // The start: plays the Unity player's part. It registers the scenes and resources, loads "main menu",
 // then takes typed commands, one a line, from the keyboard or a file piped in.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -48,8 +50,9 @@ public static class Program
 					Load(scene);
 					return "loaded " + scene;
 				case "frames": for (int i = int.Parse(a[1]); i > 0; i--) Engine.Frame(); return "";
-				case "show": return Show();
+				case "show" when a.Length == 1: return Show();
 				case "gui": GUI.Press(a[1]); return "";
+				case "slide": GUI.Slide(int.Parse(a[1]), Num(a[2])); return "";
 				case "key":
 					KeyCode key = Enum.Parse<KeyCode>(a[1]);
 					if (a[2] == "down") Input.Held.Add(key); else Input.Held.Remove(key);
@@ -63,6 +66,7 @@ public static class Program
 			if (g == null) return "no object " + a[1];
 			switch (a[0])
 			{
+				case "show": return Describe(g);
 				case "send": return Engine.Send(g, a[2], a.Length > 3 ? a[3] : null) > 0 ? "" : "no method " + a[2] + " on " + a[1];
 				case "click":
 					if (g.GetComponent<UIEventTrigger>() is UIEventTrigger t) t.OnClick();
@@ -125,4 +129,40 @@ public static class Program
 		lines.AddRange(GUI.Labels.Select(l => "gui: " + l));
 		return string.Join("\n", lines);
 	}
+
+	/// <summary>An object: its position, rotation and scale, then a line a component with its public values.</summary>
+	public static string Describe(GameObject g)
+	{
+		Transform t = g.transform;
+		IEnumerable<string> lines = g.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name + " " + Members(c, 0));
+		return string.Join("\n", lines.Prepend(PathOf(t) + ": position " + Value(t.position, 0) + " rotation " + Value(t.eulerAngles, 0) + " scale " + Value(t.localScale, 0)));
+	}
+
+	/// <summary>name=value for the public instance fields (and a component's readable properties) declared below Component.</summary>
+	static string Members(object o, int depth)
+	{
+		List<string> pairs = new List<string>();
+		for (Type t = o.GetType(); t != typeof(Component) && t != typeof(ValueType) && t != typeof(object); t = t.BaseType)
+			foreach (MemberInfo m in t.GetMembers(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+				if (m is FieldInfo f) pairs.Add(f.Name + "=" + Value(f.GetValue(o), depth + 1));
+				else if (o is Component && m is PropertyInfo p && p.CanRead && p.GetIndexParameters().Length == 0)
+					try { pairs.Add(p.Name + "=" + Value(p.GetValue(o), depth + 1)); }
+					catch (TargetInvocationException e) { pairs.Add(p.Name + "=(" + e.InnerException.GetType().Name + ")"); }
+		return string.Join(" ", pairs);
+	}
+
+	/// <summary>An engine object by its name, a number in invariant culture, a list by count and first items, a struct or plain object by its fields.</summary>
+	static string Value(object v, int depth) => v switch
+	{
+		null => "null",
+		UnityEngine.Object o => o ? o.name : "null",
+		float or double => ((IFormattable)v).ToString("0.###", CultureInfo.InvariantCulture),
+		string s => "\"" + s + "\"",
+		IEnumerable e => Items(e.Cast<object>().ToList(), depth),
+		_ when v.GetType().IsPrimitive || v is Enum => Convert.ToString(v, CultureInfo.InvariantCulture),
+		_ => depth > 3 ? "…" : "(" + Members(v, depth) + ")",
+	};
+
+	static string Items(List<object> l, int depth) =>
+		"[" + l.Count + string.Concat(l.Take(4).Select((v, i) => (i == 0 ? ": " : ", ") + Value(v, depth + 1))) + (l.Count > 4 ? ", …]" : "]");
 }

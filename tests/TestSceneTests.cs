@@ -10,9 +10,10 @@ public class TestSceneTests
 		Play.Fresh("test");
 		Play.Run("gui \"Show properties\"", "frames 1");
 		Assert.Contains("Rear Wheel Size =2", GUI.Labels);
+		Play.Run("slide 0 3", "slide 4 7", "slide 8 300", "frames 1");
+		Assert.Contains("Rear Wheel Size =3", GUI.Labels);
+		Assert.Equal(1.974f * 3, Play.Get<CircleCollider2D>("rear wheel").radius, 3);
 		Car car = Play.Get<Car>("car_01");
-		car.RearWheelMass = 7;
-		car.CarSpeed = 300;
 		Play.Run("gui \"Save Start Value\"", "frames 1");
 		Assert.Equal(7, Play.Get<Rigidbody2D>("rear wheel").mass);
 		Assert.Equal(300, car.startSpeed);

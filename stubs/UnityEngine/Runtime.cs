@@ -105,19 +105,26 @@ namespace UnityEngine
 	{
 		static HashSet<string> asked = new HashSet<string>(), now = new HashSet<string>();
 		static List<string> drawing = new List<string>();
+		static Dictionary<int, float> slid = new Dictionary<int, float>(), sliding = new Dictionary<int, float>();
+		static int sliders;
 		public static IReadOnlyList<string> Labels { get; private set; } = new List<string>();
 
 		public static void Press(string text) => asked.Add(text);
+		/// <summary>In the next OnGUI pass the n-th HorizontalSlider drawn (from 0) returns value.</summary>
+		public static void Slide(int n, float value) => slid[n] = value;
 		internal static void Begin()
 		{
 			now = asked;
 			asked = new HashSet<string>();
+			sliding = slid;
+			slid = new Dictionary<int, float>();
+			sliders = 0;
 			drawing = new List<string>();
 		}
 		internal static void End() => Labels = drawing;
 		public static bool Button(Rect r, string text) => now.Contains(text);
 		public static bool Toggle(Rect r, bool value, string text) => now.Contains(text) ? !value : value;
-		public static float HorizontalSlider(Rect r, float value, float min, float max) => value;
+		public static float HorizontalSlider(Rect r, float value, float min, float max) => sliding.TryGetValue(sliders++, out float v) ? Math.Clamp(v, Math.Min(min, max), Math.Max(min, max)) : value;
 		public static string TextField(Rect r, string text, int maxLength) => text;
 		public static void Label(Rect r, string text) => drawing.Add(text);
 	}
