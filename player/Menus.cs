@@ -11,7 +11,7 @@ public static class Menus
 		Engine.Scenes["levels"] = LevelsScene;
 		Engine.Scenes["shop"] = ShopScene;
 		Engine.Scenes["settings"] = () => { Label("countCoins"); Obj("Options").With<Options>(); };
-		Engine.Scenes["update"] = () => { };
+		Engine.Scenes["update"] = UpdateScene;
 	}
 
 	static tk2dButton Button(string name, GameObject parent) => Obj(name, parent).With<tk2dButton>();
@@ -88,5 +88,15 @@ public static class Menus
 		Label("countCoins");
 		Obj("fg").With<UISprite>();
 		Obj("Shop").With<Shop>(s => { s.coinButton = button; s.coinsList = list; s.popup = popup; s.panel = panel; });
+	}
+
+	static void UpdateScene()
+	{
+		GameObject[] parts = { Obj("engine"), Obj("suspension"), Obj("wheels"), Obj("4WD") };
+		foreach (GameObject part in parts) foreach (string n in new[] { "lvl", "description", "price" }) Label(n, part);
+		UILabel carName = Label("carName");
+		Label("countCoins");
+		GameObject empty = Obj("popupEmpty", null, false);
+		Obj("Upgrade").With<Upgrade>(u => { u.parts = parts; u.carName = carName; u.popupEmpty = empty; });
 	}
 }

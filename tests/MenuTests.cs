@@ -285,6 +285,39 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void UpgradeBuysALevelUpToTheMaxAndTheNextRunUsesIt()
+	{
+		Play.Fresh();
+		Coins(30000);
+		Play.Run("send MainMenu onUpgradeClick", "frames 2");
+		Assert.Equal("Jeep", Play.Text("carName"));
+		Assert.Equal(GameSettings.UPDATE_DESCRIPTION[3], Play.Text("4WD/description"));
+		Assert.Equal("Cost: 20000 coins", Play.Text("wheels/price"));
+		Play.Run("send Upgrade UpgradeEngine");
+		Assert.Equal("2/10", Play.Text("engine/lvl"));
+		Assert.Equal("10000", Play.Text("countCoins"));
+		Play.Run("send Upgrade UpgradeEngine");
+		Assert.True(Shown("popupEmpty"));
+		Assert.Equal("2/10", Play.Text("engine/lvl"));
+		Play.Run("send Upgrade closePopup");
+		Assert.False(Shown("popupEmpty"));
+		Restart();
+		Assert.Equal(10000, Data.coins);
+		Assert.Equal(2, Data.GetCarByType(CarConfig.Type.TYPE_1).engineLvl);
+
+		Data.GetCarByType(CarConfig.Type.TYPE_1).suspensionLvl = GameSettings.MAX_UPDATE_LVL;
+		Coins(20000);
+		Play.Run("load update", "send Upgrade UpgradeSuspension");
+		Assert.Equal("10/10", Play.Text("suspension/lvl"));
+		Assert.Equal("20000", Play.Text("countCoins"));
+		Assert.False(Shown("popupEmpty"));
+		Play.Run("send Upgrade GoShop", "frames 2", "send Shop GoBack", "frames 2");
+		Assert.Equal("update", Scene);
+		Play.Run("send Upgrade GoMainMenu", "frames 2", "send MainMenu GoGame", "frames 2");
+		Assert.Equal(2, Play.Get<Car>("car_01").speedLvl);
+	}
+
+	[Fact]
 	public void RatingRequestShowsOnlyWhenAskedAndLaterClearsTheRequest()
 	{
 		Play.Fresh();
