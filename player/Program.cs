@@ -135,7 +135,7 @@ public static class Program
 	{
 		Transform t = g.transform;
 		IEnumerable<string> lines = g.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name + " " + Members(c, 0));
-		return string.Join("\n", lines.Prepend(PathOf(t) + ": position " + Value(t.position, 0) + " rotation " + Value(t.eulerAngles, 0) + " scale " + Value(t.localScale, 0)));
+		return string.Join("\n", lines.Prepend(PathOf(t) + (g.activeInHierarchy ? "" : " (inactive)") + ": position " + Value(t.position, 0) + " rotation " + Value(t.eulerAngles, 0) + " scale " + Value(t.localScale, 0)));
 	}
 
 	/// <summary>name=value for the public instance fields (and a component's readable properties) declared below Component.</summary>
