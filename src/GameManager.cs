@@ -341,9 +341,10 @@ public class GameManager : MonoBehaviour
 			
 			// Fuel drops by 2 for each second a pedal is held, so a full 52 lasts 26 seconds of
 			// pedal time. time grows only while a pedal is held.
-			if (GameObject.Find("Input").GetComponent<InputManager>().backPress || GameObject.Find("Input").GetComponent<InputManager>().gasPress)
+			bool pedal = GameObject.Find("Input").GetComponent<InputManager>().backPress || GameObject.Find("Input").GetComponent<InputManager>().gasPress;
+			if (pedal)
 				time += Time.deltaTime;
-			if (time >= 1.0f && (GameObject.Find("Input").GetComponent<InputManager>().backPress || GameObject.Find("Input").GetComponent<InputManager>().gasPress))
+			if (time >= 1.0f && pedal)
 			{
 				time = 0.0f;
 				currentGas -= EXPENSE_GAS;
