@@ -555,6 +555,14 @@ public class Terrain2D : MonoBehaviour
 			myBodyColl.RebuildMesh(BodyCollGameObj[0].transform);
 			myTopMesh.RebuildMesh(TopMeshGameObj[0].transform);
 			
+			// A chunk brought back into a rope gap is hidden as on the forward path; the first
+			// gap is at 1000, so the ground behind the start stays.
+			if(createRopes && TopMeshGameObj[0].transform.position.x>=difWithRope && TopMeshGameObj[0].transform.position.x%difWithRope<ropeWith){
+				BodyMeshGameObj[0].SetActive(false);
+				BodyCollGameObj[0].SetActive(false);
+				TopMeshGameObj[0].SetActive(false);
+			}
+			
 			updateb=false;
 
 		}

@@ -159,7 +159,9 @@ public class GameTests
 		RaycastHit2D hit = Physics2D.Raycast(new Vector2(12, 1000), new Vector2(0, -1), Mathf.Infinity);
 		Assert.Equal(terrain.height * terrain.terrain.module.GetInstant(12, 0, 0), hit.point.y, 2);
 		Land();
-		Play.Drive("car_01", 800);
+		Play.Drive("car_01", -6);
+		Assert.True(Physics2D.Raycast(new Vector2(-3, 1000), new Vector2(0, -1), Mathf.Infinity));
+		Play.Drive("car_01", 806);
 		float x = Play.Obj("car_01/case").transform.position.x;
 		Assert.Equal(x - 80, Play.Obj("wall").transform.position.x, 1);
 		Assert.InRange(terrain.BodyCollGameObj.Last().transform.position.x + 5 - x, 495, 505);
@@ -167,8 +169,10 @@ public class GameTests
 		Assert.NotNull(Play.Obj("RopeNew(Clone)"));
 		Assert.Equal(6 + 6, Play.Obj("RopeNew(Clone)").transform.childCount);
 		Assert.False(Physics2D.Raycast(new Vector2(1050, 1000), new Vector2(0, -1), Mathf.Infinity));
+		Play.Drive("car_01", 350);
 		Play.Drive("car_01", -300);
-		Assert.True(Physics2D.Raycast(new Vector2(550, 1000), new Vector2(0, -1), Mathf.Infinity));
+		Assert.True(Physics2D.Raycast(new Vector2(900, 1000), new Vector2(0, -1), Mathf.Infinity));
+		Assert.False(Physics2D.Raycast(new Vector2(1050, 1000), new Vector2(0, -1), Mathf.Infinity));
 	}
 
 	[Fact]
