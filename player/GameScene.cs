@@ -61,9 +61,10 @@ public static class GameScene
 			t.lenght = 500;
 			t.followAnObject = true;
 			t.layers = new Layers[0];
-			t.BodyMeshGameObj = new GameObject[t.lenght / t.updateX];
-			t.BodyCollGameObj = new GameObject[t.lenght / t.updateX];
-			t.TopMeshGameObj = new GameObject[t.lenght / t.updateX];
+			// Empty, as on a component whose chunks were never generated in the editor: Start spawns them.
+			t.BodyMeshGameObj = new GameObject[0];
+			t.BodyCollGameObj = new GameObject[0];
+			t.TopMeshGameObj = new GameObject[0];
 		});
 
 		Obj("buks_effectRear").With<ParticleEmitter>();

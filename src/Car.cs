@@ -210,7 +210,10 @@ public class Car : MonoBehaviour
 
 			for (int i = 0; i < wheels.Count; i++)
 			{
-				wheelsMotor[i].Move(CarSpeed * (wheels4WD[i] / 10));
+				if (Mathf.Abs(wheelsMotor[i].rig.angularVelocity) < CarSpeed)
+				{
+					wheelsMotor[i].Move(CarSpeed * (wheels4WD[i] / 10));
+				}
 			}
 		}
 		else

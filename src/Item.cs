@@ -78,7 +78,7 @@ public class Item : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.gameObject.layer == LayerMask.NameToLayer("Car"))
+        if (!anim && other.gameObject.layer == LayerMask.NameToLayer("Car"))
         {
             gameObject.animation.Play("coin_anim");
             anim = true;

@@ -139,8 +139,8 @@ public class Terrain2D : MonoBehaviour
 		mat=(PhysicsMaterial2D) Resources.Load("matherial/map"+data.currentLvl);
 
 
-		// A single missing slot in any array forces every chunk to be destroyed and respawned, so
-		// the three arrays stay aligned.
+		// A single missing slot in any array, or too few slots, forces every chunk to be destroyed
+		// and respawned, so the three arrays stay aligned.
 		for(int i=0;i<BodyMeshGameObj.Length;i++){
 			if(BodyMeshGameObj[i]==null){
 				reGenerate=true;
@@ -156,7 +156,7 @@ public class Terrain2D : MonoBehaviour
 				reGenerate=true;
 			}
 		}
-		if(reGenerate==true){
+		if(reGenerate==true || BodyMeshGameObj.Length<lenght/modulecount){
 			if(BodyMeshGameObj!=null){
 				for(int i=0;i<BodyMeshGameObj.Length;i++){
 					if(BodyMeshGameObj[i]!=null){
@@ -267,8 +267,9 @@ public class Terrain2D : MonoBehaviour
 		}
 		if(createRopes){
 			// This reduces to x + 300 > (countRope+1)*1000. The first rope is placed once the car
-			// passes x = 700, so it spans 1000 to 1120 ahead of the car.
-			if(bisted.transform.position.x + ropeWith+300 > (countRope+1)*difWithRope+ropeWith){
+			// passes x = 700 and the generated terrain reaches past 1121, the far anchor's first ray,
+			// so it spans 1000 to 1120 ahead of the car.
+			if(bisted.transform.position.x + ropeWith+300 > (countRope+1)*difWithRope+ropeWith && BodyCollGameObj[BodyCollGameObj.Length-1].transform.position.x+updateX > (countRope+1)*difWithRope+ropeWith+1){
 				createRope((countRope+1)*difWithRope);
 				countRope++;
 			}
@@ -402,7 +403,7 @@ public class Terrain2D : MonoBehaviour
 		for(int i=UpdateStepCount;i<terraindata.Length;i++)
 			terraindata[i-UpdateStepCount]=terraindata[i];
 		
-	if(UpdateStepCount<terraindata.Length)	
+	if(UpdateStepCount<=terraindata.Length)	
 		for(int i=terraindata.Length-UpdateStepCount;i<terraindata.Length;i++)
 			terraindata[i]=height*terrain.module.GetInstant(i*freq+haa,0,0);
 		

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -173,6 +174,22 @@ public class GameTests
 		Play.Drive("car_01", -300);
 		Assert.True(Physics2D.Raycast(new Vector2(900, 1000), new Vector2(0, -1), Mathf.Infinity));
 		Assert.False(Physics2D.Raycast(new Vector2(1050, 1000), new Vector2(0, -1), Mathf.Infinity));
+		Play.Drive("car_01", -300);
+		Assert.True(Physics2D.Raycast(new Vector2(560, 1000), new Vector2(0, -1), Mathf.Infinity));
+	}
+
+	[Fact]
+	public void OnShorterTerrainTheRopeWaitsForTheGroundPastItsGap()
+	{
+		Play.Fresh();
+		Play.Run("send MainMenu GoGame", "frames 1");
+		Play.Get<Terrain2D>("TerrainMy").lenght = 200;
+		Play.Run("frames 1");
+		Land();
+		Assert.True(Task.Run(() => Play.Drive("car_01", 810)).Wait(60000));
+		Assert.Null(Play.Obj("RopeNew(Clone)"));
+		Play.Drive("car_01", 120);
+		Assert.Equal(1121, Play.Obj("RopeNew(Clone)/Rope Anchor2").transform.position.x, 0);
 	}
 
 	[Fact]
@@ -189,7 +206,7 @@ public class GameTests
 			RaycastHit2D ground = Physics2D.Raycast(new Vector2(c.transform.position.x, 1000), new Vector2(0, -1), Mathf.Infinity);
 			Assert.InRange(c.transform.position.y - ground.point.y, 0, 6);
 		}
-		Play.Run("trigger \"coin(Clone)\" case", "frames 40");
+		Play.Run("trigger \"coin(Clone)\" case", "trigger \"coin(Clone)\" \"rear wheel\"", "frames 40");
 		Assert.Equal(values[0].ToString(), Coins());
 		Assert.False(coins[0].activeSelf);
 

@@ -21,6 +21,9 @@ public class TestSceneTests
 		Assert.Single(car.wheels);
 		Assert.Contains("Wheel_0 Anchor =5", GUI.Labels);
 		Assert.Equal(5, Play.Obj("case").GetComponents<HingeJoint2D>().Last().anchor.x);
+		Play.Run("slide 15 10", "frames 1");
+		for (int i = 0; i < 60; i++) Play.Run("send car_01 doMoveBackward");
+		Assert.InRange(car.wheelsMotor[0].rig.angularVelocity, 300, 306);
 	}
 
 	[Fact]
