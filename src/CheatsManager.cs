@@ -15,8 +15,9 @@ public class CheatsManager : MonoBehaviour
     {
         popup.SetActive(false);
         Quaternion newRotation = car.transform.rotation;
-        // With x, y and z cleared, only w is left, which means no rotation.
+        // With x, y and z cleared and w set to 1, no rotation is left.
         newRotation.x = newRotation.y = newRotation.z = 0;
+        newRotation.w = 1;
         car.transform.rotation = newRotation;
         Debug.Log("reset car");
     }

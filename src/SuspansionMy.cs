@@ -48,9 +48,6 @@ public class SuspansionMy : MonoBehaviour {
 	public void Move(float speed)
 	{
 		motor.maxMotorTorque = 10000.0f;
-		// JointMotor2D is a struct, so the joint gets a copy. A motorSpeed set below reaches it on
-		// the next Move call.
-		botSus.GetComponent<HingeJoint2D>().motor = motor;
 
 		if (Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.RightArrow))
 		{
@@ -70,5 +67,7 @@ public class SuspansionMy : MonoBehaviour {
 		{
 			botSus.GetComponent<HingeJoint2D>().useMotor = false;	
 		}
+		// JointMotor2D is a struct, so the joint gets a copy, handed over once motorSpeed is set.
+		botSus.GetComponent<HingeJoint2D>().motor = motor;
 	}
 }

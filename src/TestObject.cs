@@ -11,8 +11,8 @@ public class TestObject : MonoBehaviour {
 	
 	}
 	
-	// Update is called once per frame
-	void Update () {
+	// FixedUpdate runs once per physics step, whatever the frame rate
+	void FixedUpdate () {
 		checkInput ();
 
 		// Negative torque spins clockwise, matching rightward movement.

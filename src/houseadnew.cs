@@ -34,7 +34,7 @@ public class houseadnew : MonoBehaviour
     {
         print("click");
 
-        StartCoroutine(makeclick());
+        if (loadedinfo) StartCoroutine(makeclick());
     }
     IEnumerator loadbanner()
     {
