@@ -354,7 +354,7 @@ public class Car : MonoBehaviour
 		changeRearWheelMass(RearWheelMass);
 		changeFrontWheelMass(FrontWheelMass);
 		changeRearWheelSize(RearWheelSizeValue);
-		changeFronWheelSize(FrontWheelSizeValue);
+		changeFrontWheelSize(FrontWheelSizeValue);
 		changeRearWheelAnchor(RearWheelAnchor);
 		changeFrontWheelAnchor(FrontWheelAnchor);
 		changeCasePitch(CasePitch);
@@ -487,7 +487,7 @@ public class Car : MonoBehaviour
 			changeRearWheelMass(RearWheelMass);
 			changeFrontWheelMass(FrontWheelMass);
 			changeRearWheelSize(RearWheelSizeValue);
-			changeFronWheelSize(FrontWheelSizeValue);
+			changeFrontWheelSize(FrontWheelSizeValue);
 			changeRearWheelAnchor(RearWheelAnchor);
 			changeFrontWheelAnchor(FrontWheelAnchor);
 			changeCasePitch(CasePitch);
@@ -590,13 +590,13 @@ public class Car : MonoBehaviour
 
 		foreach (GameObject wheel in wheels)
 		{
-			SliderJoint2D frontSus2 = wheel.GetComponent<SliderJoint2D>();
-			JointTranslationLimits2D frontLimits2 = frontSus2.limits;
+			SliderJoint2D wheelSus = wheel.GetComponent<SliderJoint2D>();
+			JointTranslationLimits2D wheelLimits = wheelSus.limits;
 
-			frontLimits2.min = MIN_SUSPENSION;
-			frontLimits2.max = targetVal;
+			wheelLimits.min = MIN_SUSPENSION;
+			wheelLimits.max = targetVal;
 
-			frontSus2.limits = frontLimits2;
+			wheelSus.limits = wheelLimits;
 		}
 		
 	}
@@ -721,7 +721,7 @@ public class Car : MonoBehaviour
 		rearWheelCollider.radius = (startWheelColliderSize / startWheelScale) * tmpSize;	
 	}
 	
-	private void changeFronWheelSize(float val)
+	private void changeFrontWheelSize(float val)
 	{
 		float tmpSize = val;
 		

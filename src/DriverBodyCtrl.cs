@@ -24,11 +24,11 @@ public class DriverBodyCtrl : MonoBehaviour {
 			ConfigurableJoint myJoint = collision.gameObject.GetComponent(typeof(ConfigurableJoint)) as ConfigurableJoint;
 			if (myJoint!=null)
 			{
-				var xDrive = myJoint.zDrive;
-				xDrive.mode = JointDriveMode.None;
-				xDrive.maximumForce = 0f; 
+				var zDrive = myJoint.zDrive;
+				zDrive.mode = JointDriveMode.None;
+				zDrive.maximumForce = 0f; 
 				
-				myJoint.zDrive = xDrive;
+				myJoint.zDrive = zDrive;
 
 
 				foreach (ContactPoint contact in collision.contacts)

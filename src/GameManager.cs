@@ -433,7 +433,7 @@ public class GameManager : MonoBehaviour
 		int numbOf50 = 0;
 		int numbOf25 = 0;
 		int numbOf5 = 0;
-		int fl = 0;
+		int largestCoin = 0;
 		
 		// Splits the total greedily, each pass capping the largest coin lower (500, 100, 50, 25,
 		// 5) until there are at least 5 pieces. 135 gives 4 pieces at caps 500 and 100, then
@@ -441,43 +441,43 @@ public class GameManager : MonoBehaviour
 		// no coins are placed.
 		while(numbOf500 + numbOf100 + numbOf50 + numbOf25 + numbOf5 < 5)
 		{
-			int random = coinsCount;
+			int rest = coinsCount;
 			numbOf500 = 0;
 			numbOf100 = 0;
 			numbOf50 = 0;
 			numbOf25 = 0;
 			numbOf5 = 0;
-			if(fl == 0)
+			if(largestCoin == 0)
 			{
-				fl = 500;
+				largestCoin = 500;
 			}
 			else 
 			{
-				if(fl == 500)
+				if(largestCoin == 500)
 				{
-					fl = 100;
+					largestCoin = 100;
 				}
 				else 
 				{
-					if(fl == 100)
+					if(largestCoin == 100)
 					{
-						fl = 50;
+						largestCoin = 50;
 					}
 					else 
 					{
-						if(fl == 50)
+						if(largestCoin == 50)
 						{
-							fl = 25;
+							largestCoin = 25;
 						}
 						else
 						{
-							if(fl == 25)
+							if(largestCoin == 25)
 							{
-								fl = 5;
+								largestCoin = 5;
 							}
 							else 
 							{
-								if(fl == 5)
+								if(largestCoin == 5)
 								{
 									Debug.Log("coins generation problem");
 									break;
@@ -487,29 +487,29 @@ public class GameManager : MonoBehaviour
 					}
 				}
 			}
-			if (fl == 500)
+			if (largestCoin == 500)
 			{
-				numbOf500 = random/500;
-				random %= 500;
+				numbOf500 = rest/500;
+				rest %= 500;
 			}
-			if (fl >= 100)
+			if (largestCoin >= 100)
 			{
-				numbOf100 = random/100;
-				random %= 100;
+				numbOf100 = rest/100;
+				rest %= 100;
 			}
-			if (fl >= 50)
+			if (largestCoin >= 50)
 			{
-				numbOf50 = random/50;
-				random %= 50;
+				numbOf50 = rest/50;
+				rest %= 50;
 			}
-			if (fl >= 25)
+			if (largestCoin >= 25)
 			{
-				numbOf25 = random/25;
-				random %= 25;
+				numbOf25 = rest/25;
+				rest %= 25;
 			}
-			if (fl >= 5)
+			if (largestCoin >= 5)
 			{
-				numbOf5 = random/5;
+				numbOf5 = rest/5;
 			}
 		}
 		int for_gas = 0;
@@ -561,10 +561,10 @@ public class GameManager : MonoBehaviour
 				if (coin == null) continue;
 			}
 			coin.transform.position = new Vector3(hitOne.x, hitOne.y, 0);
-			Item real = coin.GetComponent<Item>();
-			real.value = value;
-			real.gm = this;
-			real.ResetItem();
+			Item item = coin.GetComponent<Item>();
+			item.value = value;
+			item.gm = this;
+			item.ResetItem();
 		}
 	}
 	

@@ -11,10 +11,10 @@ public class Head : MonoBehaviour
 		// Any hit not on the Wall layer ends the run once. Wider hinge limits let the head flop.
 		if (!gameover && coll.gameObject.layer != LayerMask.NameToLayer("Wall"))
 		{
-			JointAngleLimits2D test = GetComponent<HingeJoint2D>().limits;
-			test.min = -40;
-			test.max = 120;
-			GetComponent<HingeJoint2D>().limits = test;
+			JointAngleLimits2D limits = GetComponent<HingeJoint2D>().limits;
+			limits.min = -40;
+			limits.max = 120;
+			GetComponent<HingeJoint2D>().limits = limits;
 			gameover = true;
 			gm.gameOver();
 		}

@@ -11,7 +11,7 @@ public class InputManager : MonoBehaviour
     public bool backPress;
     public bool gasPress;
     float timePressed;
-    float timeToMAxPitch = 3f;
+    float timeToMaxPitch = 3f;
 
     GameData data;
 
@@ -26,13 +26,13 @@ public class InputManager : MonoBehaviour
     void FixedUpdate()
     {
         // timePressed ramps up while either pedal is held and drops at the same rate once both are
-        // released. It stays within 0..timeToMAxPitch (3 s).
+        // released. It stays within 0..timeToMaxPitch (3 s).
         if (backPress || gasPress)
         {
             timePressed += Time.deltaTime;
-            if (timePressed / timeToMAxPitch > 1f)
+            if (timePressed / timeToMaxPitch > 1f)
             {
-                timePressed = timeToMAxPitch;
+                timePressed = timeToMaxPitch;
             }
         }
         else
@@ -52,8 +52,8 @@ public class InputManager : MonoBehaviour
             {
                 // The lerp factor is timePressed / 3, so after 1.5 s on a pedal the volume and
                 // pitch sit halfway between their start and end values.
-                AppSoundManager.car.volume = AppSoundManager.MuteSfx ? 0f : Mathf.Lerp(AppSoundManager.startVolume, AppSoundManager.endVolume, timePressed / timeToMAxPitch);
-                AppSoundManager.car.pitch = Mathf.Lerp(AppSoundManager.startPitch, AppSoundManager.endPitch, timePressed / timeToMAxPitch);
+                AppSoundManager.car.volume = AppSoundManager.MuteSfx ? 0f : Mathf.Lerp(AppSoundManager.startVolume, AppSoundManager.endVolume, timePressed / timeToMaxPitch);
+                AppSoundManager.car.pitch = Mathf.Lerp(AppSoundManager.startPitch, AppSoundManager.endPitch, timePressed / timeToMaxPitch);
             }
             else
             {

@@ -17,17 +17,17 @@ public class Item : MonoBehaviour
 
     public int value;
     public TYPE typeOfItem;
-    private tk2dSprite skullSprite;
-    private Color skullColor;
+    private tk2dSprite itemSprite;
+    private Color itemColor;
     private static float speed = 0.7f;
 
     bool anim = false;
-    Transform skullTransform;
+    Transform itemTransform;
 
     Color valueShowed;
     void Start()
     {
-        skullSprite = gameObject.GetComponent<tk2dSprite>();
+        itemSprite = gameObject.GetComponent<tk2dSprite>();
         if (typeOfItem == TYPE.COIN)
         {
             valueShowed = transform.Find("lbl").GetComponent<MeshRenderer>().material.color;
@@ -40,12 +40,12 @@ public class Item : MonoBehaviour
         // object is disabled.
         if (anim)
         {
-            skullColor = skullSprite.color;
-            skullColor.a -= 0.0001f;
-            skullSprite.color = skullColor;
-            skullTransform = skullSprite.transform;
-            skullTransform.position = new Vector3(skullSprite.transform.position.x, skullSprite.transform.position.y + speed, skullSprite.transform.position.z);
-            skullSprite.transform.position = skullTransform.position;
+            itemColor = itemSprite.color;
+            itemColor.a -= 0.0001f;
+            itemSprite.color = itemColor;
+            itemTransform = itemSprite.transform;
+            itemTransform.position = new Vector3(itemSprite.transform.position.x, itemSprite.transform.position.y + speed, itemSprite.transform.position.z);
+            itemSprite.transform.position = itemTransform.position;
 
             if (!gameObject.animation.IsPlaying("coin_anim"))
             {
@@ -57,10 +57,10 @@ public class Item : MonoBehaviour
         {
             if (gameObject.animation.IsPlaying("set_item"))
             {
-                skullColor = skullSprite.color;
-                skullColor.a += 0.0001f;
-                skullSprite.color = skullColor;
-                skullTransform = skullSprite.transform;
+                itemColor = itemSprite.color;
+                itemColor.a += 0.0001f;
+                itemSprite.color = itemColor;
+                itemTransform = itemSprite.transform;
             }
         }
         

@@ -33,12 +33,12 @@ public class Levels : MonoBehaviour
 
         createItems();
 
-        UICenterOnChild item = NGUITools.FindInParents<UICenterOnChild>(LvlList);
+        UICenterOnChild scrollView = NGUITools.FindInParents<UICenterOnChild>(LvlList);
 
-        if (item != null && item.enabled)
+        if (scrollView != null && scrollView.enabled)
         {
             // Starts centred on the second button, so the list needs at least two children.
-            item.CenterOn(LvlList.transform.GetChild(1).transform);
+            scrollView.CenterOn(LvlList.transform.GetChild(1).transform);
         }
 
     }

@@ -42,11 +42,11 @@ public class RopeCreator : MonoBehaviour
 
         GameObject prePiece = startPiece;
 
-        int a = RopeWith / Segment;
+        int pieceCount = RopeWith / Segment;
 
-        for (int i = 0; i < a; i++)
+        for (int i = 0; i < pieceCount; i++)
         {
-            GameObject pieceRope = (GameObject)Instantiate(Resources.Load("RopePieceNew"), Vector3.Lerp(startPiece.transform.position, endPiece.transform.position, (float)(i + 1) / (float)a), new Quaternion());
+            GameObject pieceRope = (GameObject)Instantiate(Resources.Load("RopePieceNew"), Vector3.Lerp(startPiece.transform.position, endPiece.transform.position, (float)(i + 1) / pieceCount), new Quaternion());
             pieceRope.transform.parent = gameObject.transform;
             pieceRope.GetComponent<Thinksquirrel.Phys2D.DistanceJoint2DExt>().connectedBody = prePiece.rigidbody2D;
             pieceRope.name = i.ToString();

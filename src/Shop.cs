@@ -38,10 +38,10 @@ public class Shop : MonoBehaviour {
 
 			// Swedish culture uses a space-like group separator and a decimal comma. Replacing
 			// ",0" drops a whole-number fraction: 1500 gives "1 500,0", then "1 500 ".
-			string t=item.coins.ToString("N1", CultureInfo.CreateSpecificCulture("sv-SE"));
-			t = t.Replace(",0"," ");
+			string coinsText=item.coins.ToString("N1", CultureInfo.CreateSpecificCulture("sv-SE"));
+			coinsText = coinsText.Replace(",0"," ");
 
-			clone.transform.Find("coins").GetComponent<UILabel>().text=t;
+			clone.transform.Find("coins").GetComponent<UILabel>().text=coinsText;
 			clone.transform.Find("price").GetComponent<UILabel>().text=item.price.ToString()+"";
 			clone.transform.Find("discount").GetComponent<UILabel>().text=item.discount;
 

@@ -29,7 +29,7 @@ public class SuspansionMy : MonoBehaviour {
 	// Update is called once per frame
 	void FixedUpdate () {
 		// Relative velocity is read before this step's forces are added.
-		Vector2 sum = rigidbody2D.velocity - botSus.rigidbody2D.velocity;
+		Vector2 relativeVelocity = rigidbody2D.velocity - botSus.rigidbody2D.velocity;
 		distance = (this.transform.position-botSus.transform.position).magnitude;
 		// Compression ratio: at a distance of 0.5 with limits 0..2, this samples Curve at 0.75.
 		force = Curve.Evaluate(1 - distance / (slider.limits.max - slider.limits.min));
@@ -40,8 +40,8 @@ public class SuspansionMy : MonoBehaviour {
 
 		if (antiOscilation) {
 			// Each step removes a fifth of the relative velocity from each body.
-			rigidbody2D.velocity -= sum / 5f;
-			botSus.rigidbody2D.velocity += sum / 5f;
+			rigidbody2D.velocity -= relativeVelocity / 5f;
+			botSus.rigidbody2D.velocity += relativeVelocity / 5f;
 		}
 	}
 

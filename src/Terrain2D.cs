@@ -492,7 +492,7 @@ public class Terrain2D : MonoBehaviour
 			}
 			GameObject first=BodyMeshGameObj[0];
 			GameObject firstb=BodyCollGameObj[0];
-			GameObject fist=TopMeshGameObj[0];
+			GameObject firstt=TopMeshGameObj[0];
 			
 			// Rotates the arrays left, so the oldest chunk becomes the last one and jumps lenght
 			// units forward. With 40 chunks of width 5, the chunk at 0 moves to 200.
@@ -501,7 +501,7 @@ public class Terrain2D : MonoBehaviour
 			Array.Copy(TopMeshGameObj,1,TopMeshGameObj,0,TopMeshGameObj.Length-1);
 			BodyMeshGameObj[BodyMeshGameObj.Length-1]=first;
 			BodyCollGameObj[BodyMeshGameObj.Length-1]=firstb;
-			TopMeshGameObj[BodyMeshGameObj.Length-1]=fist;
+			TopMeshGameObj[BodyMeshGameObj.Length-1]=firstt;
 			
 			BodyMeshGameObj[BodyMeshGameObj.Length-1].transform.Translate(new Vector3(lenght,0,0));
 			BodyCollGameObj[BodyMeshGameObj.Length-1].transform.Translate(new Vector3(lenght,0,0));
