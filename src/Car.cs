@@ -301,7 +301,7 @@ public class Car : MonoBehaviour
 
 		foreach (GameObject wheel in wheels)
 		{
-			GameObject tempWheel = (GameObject)wheel.transform.Find("SusBot").Find("wheel").gameObject;
+			GameObject tempWheel = wheel.transform.Find("SusBot").Find("wheel").gameObject;
 			wheelsMotor.Add(tempWheel.GetComponent<MotorWheel>());
 
 			foreach (HingeJoint2D hinge in joints)
@@ -498,7 +498,7 @@ public class Car : MonoBehaviour
 
 	private void changeSimpleWheelMass(int idx, float val)
 	{
-		GameObject wheel = (GameObject)wheels[idx].transform.Find("SusBot").Find("wheel").gameObject;
+		GameObject wheel = wheels[idx].transform.Find("SusBot").Find("wheel").gameObject;
 		wheel.rigidbody2D.mass = val;
 	}
 
@@ -520,15 +520,13 @@ public class Car : MonoBehaviour
 	}
 
 
-	private void changeSimpleWheelSize(int idx, float val)
+	private void changeSimpleWheelSize(int idx, float size)
 	{
-		float tmpSize = val;
-
-		GameObject wheel = (GameObject)wheels[idx].transform.Find("SusBot").Find("wheel").gameObject;
-		wheel.GetComponent<tk2dSprite>().scale = new Vector3(tmpSize, tmpSize, tmpSize);
+		GameObject wheel = wheels[idx].transform.Find("SusBot").Find("wheel").gameObject;
+		wheel.GetComponent<tk2dSprite>().scale = new Vector3(size, size, size);
 		// Keeps the collider proportional to the sprite, e.g. start radius 0.5 at scale 1 and size
 		// 2 gives radius 1.
-		wheel.GetComponent<CircleCollider2D>().radius = startWheelColliderSize / startWheelScale * tmpSize;	
+		wheel.GetComponent<CircleCollider2D>().radius = startWheelColliderSize / startWheelScale * size;	
 	}
 	
 
@@ -615,7 +613,7 @@ public class Car : MonoBehaviour
 
         for (int i = 0; i < wheels.Count; i++)
         {
-	        GameObject wheel = (GameObject)wheels[i].transform.Find("SusBot").Find("wheel").gameObject;
+	        GameObject wheel = wheels[i].transform.Find("SusBot").Find("wheel").gameObject;
             wheel.GetComponent<CircleCollider2D>().sharedMaterial = frictionMatherial;
         }
 	}
@@ -639,9 +637,7 @@ public class Car : MonoBehaviour
 
 	private void changeCaseWeight(float val)
 	{
-		float weightVal = val;
-		
-		carCaseRigidbody.mass = weightVal;
+		carCaseRigidbody.mass = val;
 	}
 
 	private void changeCasePitch(float val)
@@ -713,20 +709,16 @@ public class Car : MonoBehaviour
 	}
 
 
-	private void changeRearWheelSize(float val)
+	private void changeRearWheelSize(float size)
 	{
-		float tmpSize = val;
-
-		rearWheelSprite.scale = new Vector3(tmpSize, tmpSize, tmpSize);
-		rearWheelCollider.radius = (startWheelColliderSize / startWheelScale) * tmpSize;	
+		rearWheelSprite.scale = new Vector3(size, size, size);
+		rearWheelCollider.radius = (startWheelColliderSize / startWheelScale) * size;	
 	}
 	
-	private void changeFrontWheelSize(float val)
+	private void changeFrontWheelSize(float size)
 	{
-		float tmpSize = val;
-		
-		frontWheelSprite.scale = new Vector3(tmpSize, tmpSize, tmpSize);
-		frontWheelCollider.radius = startWheelColliderSize / startWheelScale * tmpSize;	
+		frontWheelSprite.scale = new Vector3(size, size, size);
+		frontWheelCollider.radius = startWheelColliderSize / startWheelScale * size;	
 	}
 
 
@@ -736,8 +728,7 @@ public class Car : MonoBehaviour
 		SliderJoint2D backSus = GameObject.Find("BackSuspension").GetComponent<SliderJoint2D>();
 		// Scales the back suspension's current upper limit, less 0.05, by Suspension over 10, e.g.
 		// max 0.31 and Suspension 2 gives 0.052.
-		float currFrontVal = (backSus.limits.max - 0.05F)/ MAX_LVL_4WD * Suspension;
-		startSuspension = currFrontVal;
+		startSuspension = (backSus.limits.max - 0.05F)/ MAX_LVL_4WD * Suspension;
 		start4WD = _4WD;
 		startFriction = 0.2f;
 	}
@@ -745,8 +736,7 @@ public class Car : MonoBehaviour
 	{
 		endSpeed = CarSpeed;
 		SliderJoint2D backSus = GameObject.Find("BackSuspension").GetComponent<SliderJoint2D>();
-		float currFrontVal = (backSus.limits.max - 0.05F)/ MAX_LVL_4WD * Suspension;
-		endSuspension = currFrontVal;
+		endSuspension = (backSus.limits.max - 0.05F)/ MAX_LVL_4WD * Suspension;
 		end4WD = _4WD;
 		endFriction = 2;
 	}

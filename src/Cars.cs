@@ -121,8 +121,7 @@ public class Cars : MonoBehaviour
         }
         else
         {
-            var centerObj = NGUITools.FindInParents<UICenterOnChild>(CarList);
-            centerObj.CenterOn(btnView.transform.parent.transform);
+            NGUITools.FindInParents<UICenterOnChild>(CarList).CenterOn(btnView.transform.parent.transform);
         }
     }
 

@@ -21,7 +21,7 @@ public class DriverBodyCtrl : MonoBehaviour {
 		// force, so the head stops being driven along that axis.
 		if (collision.gameObject.name == "Head")
 		{
-			ConfigurableJoint myJoint = collision.gameObject.GetComponent(typeof(ConfigurableJoint)) as ConfigurableJoint;
+			ConfigurableJoint myJoint = collision.gameObject.GetComponent<ConfigurableJoint>();
 			if (myJoint!=null)
 			{
 				var zDrive = myJoint.zDrive;

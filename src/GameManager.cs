@@ -359,8 +359,7 @@ public class GameManager : MonoBehaviour
 			
 			// tmp_distance is net x travel, and reversing lowers it. distance is its running
 			// maximum, so it only grows once lost ground is regained.
-			float test = caseCar.transform.position.x - lastPosition.x;
-			tmp_distance += test;
+			tmp_distance += caseCar.transform.position.x - lastPosition.x;
 			if (tmp_distance > distance)
 			{
 				distance = tmp_distance;
@@ -388,7 +387,7 @@ public class GameManager : MonoBehaviour
 					// s and paid on landing.
 					for (int i = 0; i < (int)timeInAir; i++)
 					{
-						per_time += (int) ( (1.0f + ((float)i-1.0f)*0.5f) * GameSettings.POINTS_FOR_AIR);
+						per_time += (int) ( (1.0f + (i-1.0f)*0.5f) * GameSettings.POINTS_FOR_AIR);
 					}
 					airBonus.text = "Air Bonus: +" + per_time;
 				}
@@ -399,10 +398,10 @@ public class GameManager : MonoBehaviour
 					int per_time = 0;
 					for (int i = 0; i < (int)timeInAir; i++)
 					{
-						per_time += (int) ( (1.0f + ((float)i-1.0f)*0.5f) * GameSettings.POINTS_FOR_AIR);
+						per_time += (int) ( (1.0f + (i-1.0f)*0.5f) * GameSettings.POINTS_FOR_AIR);
 					}
-					data.coins += (int) per_time;
-					coins += (int) per_time;
+					data.coins += per_time;
+					coins += per_time;
 					coinsView.text = data.coins.ToString();
 					airTime++;
 				}
@@ -604,7 +603,7 @@ public class GameManager : MonoBehaviour
 			GameObject.Find("bonus").GetComponent<ViewsLabel>().animate(2);
 			GameObject.Find("NewLvl").GetComponent<ViewsLabel>().animate(2);
 		}
-		nextLvl = ((int)val/GameSettings.DISTANCE_FOR_LVL+1)*GameSettings.DISTANCE_FOR_LVL;
+		nextLvl = (val/GameSettings.DISTANCE_FOR_LVL+1)*GameSettings.DISTANCE_FOR_LVL;
 	}
 	
 	private void changeSpeedometrsValue()
@@ -664,7 +663,7 @@ public class GameManager : MonoBehaviour
 			StartCoroutine(showGameOverInfo());
  		    AppConstant.GameName = "Level" +data.currentLvl;
 
-            GameObject fb = (GameObject)GameObject.Instantiate(Resources.Load("Friendswall"));
+            Instantiate(Resources.Load("Friendswall"));
 		    // The score is the distance cut to whole metres; the rounding changes nothing.
 		    StartCoroutine(submitfbscore(Mathf.Round((int)distance).ToString()));
 

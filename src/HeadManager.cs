@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class HeadManager : MonoBehaviour
 {
-    public HeadManager()
-    {
-    }
-
     private void Start()
     {
     }
@@ -24,7 +20,7 @@ public class HeadManager : MonoBehaviour
             Debug.LogWarning(">>>HEAD<<< Collision happened for: " + collision.gameObject.name + " by " +    collision.collider.name);
             // Setting the z and angular YZ drives to no mode and zero force means the joint stops
             // holding the head in place. Nothing happens if there is no ConfigurableJoint.
-            ConfigurableJoint configurableJoint = this.gameObject.GetComponent(typeof(ConfigurableJoint)) as ConfigurableJoint;
+            ConfigurableJoint configurableJoint = this.gameObject.GetComponent<ConfigurableJoint>();
             if (configurableJoint != null)
             {
                 JointDrive zDrive = configurableJoint.zDrive;

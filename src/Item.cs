@@ -22,7 +22,6 @@ public class Item : MonoBehaviour
     private static float speed = 0.7f;
 
     bool anim = false;
-    Transform itemTransform;
 
     Color valueShowed;
     void Start()
@@ -43,9 +42,7 @@ public class Item : MonoBehaviour
             itemColor = itemSprite.color;
             itemColor.a -= 0.0001f;
             itemSprite.color = itemColor;
-            itemTransform = itemSprite.transform;
-            itemTransform.position = new Vector3(itemSprite.transform.position.x, itemSprite.transform.position.y + speed, itemSprite.transform.position.z);
-            itemSprite.transform.position = itemTransform.position;
+            itemSprite.transform.position = new Vector3(itemSprite.transform.position.x, itemSprite.transform.position.y + speed, itemSprite.transform.position.z);
 
             if (!gameObject.animation.IsPlaying("coin_anim"))
             {
@@ -60,7 +57,6 @@ public class Item : MonoBehaviour
                 itemColor = itemSprite.color;
                 itemColor.a += 0.0001f;
                 itemSprite.color = itemColor;
-                itemTransform = itemSprite.transform;
             }
         }
         

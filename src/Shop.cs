@@ -42,7 +42,7 @@ public class Shop : MonoBehaviour {
 			coinsText = coinsText.Replace(",0"," ");
 
 			clone.transform.Find("coins").GetComponent<UILabel>().text=coinsText;
-			clone.transform.Find("price").GetComponent<UILabel>().text=item.price.ToString()+"";
+			clone.transform.Find("price").GetComponent<UILabel>().text=item.price.ToString();
 			clone.transform.Find("discount").GetComponent<UILabel>().text=item.discount;
 
 			coinsList.GetComponent<UIGrid>().Reposition();

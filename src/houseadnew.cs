@@ -45,9 +45,9 @@ public class houseadnew : MonoBehaviour
         string[] arr = www.text.Split(new string[] { "-vg-" }, StringSplitOptions.None);
 
      
-        bannerurl = arr[1].ToString();
+        bannerurl = arr[1];
 
-        www = new WWW(arr[2].ToString());
+        www = new WWW(arr[2]);
         bannerimg = new Texture2D(300, 250, TextureFormat.RGB24, false);
 
         yield return www;
@@ -56,12 +56,10 @@ public class houseadnew : MonoBehaviour
 
         print("start " + Screen.width);
 
-        float ratioscale = 1;
         newObjectWidth = bwidth;
         newObjectHeight = bheight;
 
 
-        Vector3 scale = new Vector3( (Screen.width/800), (Screen.height/600), 1);
 
 
         loadedinfo = true;
