@@ -373,69 +373,67 @@ public class Car : MonoBehaviour
 
 			if (showInfo)
 			{
-				// Slider rects reuse START_SPEED and MAX_CASE_WEIGHT as pixel sizes: 100 wide, 30
-				// high.
-				RearWheelSizeValue = GUI.HorizontalSlider(new Rect(25, 25, START_SPEED, MAX_CASE_WEIGHT), RearWheelSizeValue, MIN_SIZE_WHEEL, MAX_SIZE_WHEEL);
+				RearWheelSizeValue = GUI.HorizontalSlider(new Rect(25, 25, 100, 30), RearWheelSizeValue, MIN_SIZE_WHEEL, MAX_SIZE_WHEEL);
 				string rearWhlSize = "Rear Wheel Size =" + RearWheelSizeValue.ToString();
 				GUI.Label(new Rect(135, 20, 200, 20), rearWhlSize);
 				
-				FrontWheelSizeValue = GUI.HorizontalSlider(new Rect(25, 70, START_SPEED, MAX_CASE_WEIGHT), FrontWheelSizeValue, MIN_SIZE_WHEEL, MAX_SIZE_WHEEL);
+				FrontWheelSizeValue = GUI.HorizontalSlider(new Rect(25, 70, 100, 30), FrontWheelSizeValue, MIN_SIZE_WHEEL, MAX_SIZE_WHEEL);
 				string frontWhlSize = "Front Wheel Size =" + FrontWheelSizeValue.ToString();
 				GUI.Label(new Rect(135, 65, 200, 20), frontWhlSize);
 				
-				RearWheelAnchor = GUI.HorizontalSlider(new Rect(300, 25, START_SPEED, MAX_CASE_WEIGHT), RearWheelAnchor, MIN_ANCHOR, MAX_ANCHOR);
+				RearWheelAnchor = GUI.HorizontalSlider(new Rect(300, 25, 100, 30), RearWheelAnchor, MIN_ANCHOR, MAX_ANCHOR);
 				string rearWhlAnchor = "Rear Wheel Anchor =" + RearWheelAnchor.ToString();
 				GUI.Label(new Rect(415, 20, 200, 20), rearWhlAnchor);
 				
-				FrontWheelAnchor = GUI.HorizontalSlider(new Rect(300, 70, START_SPEED, MAX_CASE_WEIGHT), FrontWheelAnchor, MIN_ANCHOR, MAX_ANCHOR);
+				FrontWheelAnchor = GUI.HorizontalSlider(new Rect(300, 70, 100, 30), FrontWheelAnchor, MIN_ANCHOR, MAX_ANCHOR);
 				string frontWhlAnchor = "Front Wheel Anchor =" + FrontWheelAnchor.ToString();
 				GUI.Label(new Rect(415, 65, 200, 20), frontWhlAnchor);
 				
-				RearWheelMass = GUI.HorizontalSlider(new Rect(570, 25, START_SPEED, MAX_CASE_WEIGHT), RearWheelMass, MIN_WHEEL_MASS, MAX_WHEEL_MASS);
+				RearWheelMass = GUI.HorizontalSlider(new Rect(570, 25, 100, 30), RearWheelMass, MIN_WHEEL_MASS, MAX_WHEEL_MASS);
 				string rearWhlMass = "Rear Wheel Mass =" + RearWheelMass.ToString();
 				GUI.Label(new Rect(690, 20, 200, 20), rearWhlMass);
 				
-				FrontWheelMass = GUI.HorizontalSlider(new Rect(570, 70, START_SPEED, MAX_CASE_WEIGHT), FrontWheelMass, MIN_WHEEL_MASS, MAX_WHEEL_MASS);
+				FrontWheelMass = GUI.HorizontalSlider(new Rect(570, 70, 100, 30), FrontWheelMass, MIN_WHEEL_MASS, MAX_WHEEL_MASS);
 				string frontWhlMass = "Front Wheel Mass =" + FrontWheelMass.ToString();
 				GUI.Label(new Rect(690, 65, 200, 20), frontWhlMass);
 				
-				CasePitch = GUI.HorizontalSlider(new Rect(25, 115, START_SPEED, MAX_CASE_WEIGHT), CasePitch, MIN_CASE_PITCH, MAX_CASE_PITCH);
+				CasePitch = GUI.HorizontalSlider(new Rect(25, 115, 100, 30), CasePitch, MIN_CASE_PITCH, MAX_CASE_PITCH);
 				string casePitch = "Case Pitch =" + CasePitch.ToString();
 				GUI.Label(new Rect(135, 110, 200, 20), casePitch);
 				
-				CaseWeight = GUI.HorizontalSlider(new Rect(300, 115, START_SPEED, MAX_CASE_WEIGHT), CaseWeight, MIN_CASE_WEIGHT, MAX_CASE_WEIGHT);
+				CaseWeight = GUI.HorizontalSlider(new Rect(300, 115, 100, 30), CaseWeight, MIN_CASE_WEIGHT, MAX_CASE_WEIGHT);
 				string caseWeight = "Case Weight =" + CaseWeight.ToString();
 				GUI.Label(new Rect(415, 110, 200, 20), caseWeight);
 
-				CarSpeed = GUI.HorizontalSlider(new Rect(300, 160, START_SPEED, MAX_CASE_WEIGHT), CarSpeed, START_SPEED, MAX_SPEED);
+				CarSpeed = GUI.HorizontalSlider(new Rect(300, 160, 100, 30), CarSpeed, START_SPEED, MAX_SPEED);
 				string carSpeed = "Car Speed =" + CarSpeed.ToString();
 				GUI.Label(new Rect(415, 155, 200, 20), carSpeed);
 				
-				CarTorgue = GUI.HorizontalSlider(new Rect(570, 115, START_SPEED, MAX_CASE_WEIGHT), CarTorgue, 0, MAX_TORGUE);
+				CarTorgue = GUI.HorizontalSlider(new Rect(570, 115, 100, 30), CarTorgue, 0, MAX_TORGUE);
 				string carTorgue = "Torgue =" + CarTorgue.ToString();
 				GUI.Label(new Rect(690, 110, 200, 20), carTorgue);
 
-				_4WD = GUI.HorizontalSlider(new Rect(570, 160, START_SPEED, MAX_CASE_WEIGHT), _4WD, 0, 10);
+				_4WD = GUI.HorizontalSlider(new Rect(570, 160, 100, 30), _4WD, 0, 10);
 				string car4WD = "4WD =" + _4WD.ToString();
 				GUI.Label(new Rect(690, 155, 200, 20), car4WD);
 				
-				Suspension = GUI.HorizontalSlider(new Rect(25, 160, START_SPEED, MAX_CASE_WEIGHT), Suspension, 0, 10);
+				Suspension = GUI.HorizontalSlider(new Rect(25, 160, 100, 30), Suspension, 0, 10);
 				string sus = "Suspension =" + Suspension.ToString();
 				GUI.Label(new Rect(135, 155, 200, 20), sus);
 
 				carId = GUI.TextField(new Rect(1000f, 10f, 50, 20), carId, 25);
 
-				if (GUI.Button(new Rect(1000f, 140f, MIN_CASE_HEIGHT, 50), "Save Start Value"))
+				if (GUI.Button(new Rect(1000f, 140f, 150, 50), "Save Start Value"))
 				{
 					SaveStartValue();
 				}
 
-				if (GUI.Button(new Rect(1000f, 210f, MIN_CASE_HEIGHT, 50), "Save Final Value"))
+				if (GUI.Button(new Rect(1000f, 210f, 150, 50), "Save Final Value"))
 				{
 					SaveEndValue();
 				}
 
-				if (GUI.Button(new Rect(1000f, 280f, MIN_CASE_HEIGHT, 50), "AddWheel"))
+				if (GUI.Button(new Rect(1000f, 280f, 150, 50), "AddWheel"))
 				{
 					CreateWheel();
 				}
@@ -449,25 +447,25 @@ public class Car : MonoBehaviour
 					// edit only its first slot.
 					int index = wheels.IndexOf(wheel);
 
-		            wheelsConfig[index].size = GUI.HorizontalSlider(new Rect(xCoord, yCoord, START_SPEED, MAX_CASE_WEIGHT), wheelsConfig[index].size, MIN_SIZE_WHEEL, MAX_SIZE_WHEEL);
+		            wheelsConfig[index].size = GUI.HorizontalSlider(new Rect(xCoord, yCoord, 100, 30), wheelsConfig[index].size, MIN_SIZE_WHEEL, MAX_SIZE_WHEEL);
 		            string whlSize = "Wheel_"+ index + " Size =" + wheelsConfig[index].size.ToString();
 			   	    GUI.Label(new Rect(xCoord + 120, yCoord - 5, 200, 20), whlSize);
 
 		            xCoord += 275f;
 
-            		wheelsConfig[index].anchor_x = GUI.HorizontalSlider(new Rect(xCoord, yCoord, START_SPEED, MAX_CASE_WEIGHT), wheelsConfig[index].anchor_x, MIN_ANCHOR, MAX_ANCHOR);
+            		wheelsConfig[index].anchor_x = GUI.HorizontalSlider(new Rect(xCoord, yCoord, 100, 30), wheelsConfig[index].anchor_x, MIN_ANCHOR, MAX_ANCHOR);
 			        string whlAnchor = "Wheel_" + index + " Anchor =" + wheelsConfig[index].anchor_x.ToString();
 			        GUI.Label(new Rect(xCoord + 120, yCoord - 5, 200, 20), whlAnchor);
             
             		xCoord += 275f;
             
-            		wheelsConfig[index].mass = GUI.HorizontalSlider(new Rect(xCoord, yCoord, START_SPEED, MAX_CASE_WEIGHT), wheelsConfig[index].mass, MIN_WHEEL_MASS, MAX_WHEEL_MASS);
+            		wheelsConfig[index].mass = GUI.HorizontalSlider(new Rect(xCoord, yCoord, 100, 30), wheelsConfig[index].mass, MIN_WHEEL_MASS, MAX_WHEEL_MASS);
             		string whlMass = "Wheel_"+ index + " Mass =" + wheelsConfig[index].mass.ToString();
             		GUI.Label(new Rect(xCoord + 120, yCoord - 5, 200, 20), whlMass);
 
 					xCoord += 275f;
 					
-					wheels4WD[index] = GUI.HorizontalSlider(new Rect(xCoord, yCoord, START_SPEED, MAX_CASE_WEIGHT), wheels4WD[index], 0, 10);
+					wheels4WD[index] = GUI.HorizontalSlider(new Rect(xCoord, yCoord, 100, 30), wheels4WD[index], 0, 10);
 					string whl4WD = "Wheel_"+ index + " 4WD =" + wheels4WD[index].ToString();
 					GUI.Label(new Rect(xCoord + 120, yCoord - 5, 200, 20), whl4WD);
 
