@@ -1,4 +1,3 @@
-using KGFUtils.Settings;
 using System;
 using UnityEngine;
 using Random = UnityEngine.Random;

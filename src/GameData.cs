@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using LitJson;
-using KGFUtils.Settings;
 using System.Collections.Generic;
 
 /// <summary>
