@@ -59,7 +59,7 @@ public class GameManager : MonoBehaviour
 	private int nextLvl;
 	
 	private GameData data;
-	private int previewValue;
+	private int previousRecord;
 	
 	private MotorWheel rearWheelMotor;
 	private MotorWheel frontWheelMotor;
@@ -151,12 +151,12 @@ public class GameManager : MonoBehaviour
 		
 		caseDetection = GameObject.Find("case").GetComponent<Case>();
 			
-		previewValue = data.GetDistanceForLvl(this.numberTerrain);
+		previousRecord = data.GetDistanceForLvl(this.numberTerrain);
 
 		coinsView = GameObject.Find("Coins").transform.Find("count").GetComponent<UILabel>();
 		coinsView.text = data.coins.ToString();
 		maxDistanceView = GameObject.Find("Record Distance").transform.Find("count").GetComponent<UILabel>();
-		maxDistanceView.text = previewValue.ToString();
+		maxDistanceView.text = previousRecord.ToString();
 		
 		caseCar = this.car.transform.Find("case").gameObject;
 		wheel = caseCar.transform.Find("BackSuspension").Find("SusBot").Find("rear wheel").gameObject;
@@ -175,7 +175,7 @@ public class GameManager : MonoBehaviour
 		
 		// Integer division rounds the record down to a multiple of DISTANCE_FOR_LVL before adding
 		// one step. Record 730 gives (1+1)*500 = 1000; record 0 gives 500; record 1000 gives 1500.
-		nextLvl = ((previewValue/GameSettings.DISTANCE_FOR_LVL)+1)*GameSettings.DISTANCE_FOR_LVL;
+		nextLvl = ((previousRecord/GameSettings.DISTANCE_FOR_LVL)+1)*GameSettings.DISTANCE_FOR_LVL;
 
 		dist.text = Mathf.Floor(distance)+"m/"+nextLvl+"m";
 		
@@ -574,14 +574,14 @@ public class GameManager : MonoBehaviour
 		// val is the larger of the stored record and this run's distance. The record label changes
 		// only once the run passes it. The banner plays once per run, and never when there was no
 		// earlier record.
-		if (previewValue > distance)
+		if (previousRecord > distance)
 		{
-			val = previewValue;
+			val = previousRecord;
 		} else {
 			val = (int)distance;
 			maxDistanceView.text = val.ToString() + "m" ;
 			
-			if (!newRec && previewValue != 0)
+			if (!newRec && previousRecord != 0)
 			{
 				newRec = true;
 				GameObject.Find("NewRecord").GetComponent<ViewsLabel>().animate(2);

@@ -3,7 +3,7 @@ using UnityEngine;
 public class MotorWheel : MonoBehaviour
 {
 
-    HingeJoint2D rearWheel;
+    HingeJoint2D joint;
     public Rigidbody2D rig;
 
     /// <summary>
@@ -14,7 +14,7 @@ public class MotorWheel : MonoBehaviour
 
     void Start()
     {
-        rearWheel = gameObject.GetComponent<HingeJoint2D>();
+        joint = gameObject.GetComponent<HingeJoint2D>();
         rig = gameObject.GetComponent<Rigidbody2D>();
     }
 
